@@ -47,6 +47,8 @@ namespace System.Windows
             while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
             {
                 string[] words = line.Split(new char[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0)
+                    continue;
                 dispatcher.BeginInvoke(delegate { Command(root, words); });
                 dispatcher.Run();
                 Show(root, 0);
@@ -179,11 +181,13 @@ namespace System.Windows
 
         static object Convert(string text, Type type)
         {
-            double[] numbers = type == typeof(Thickness) ? text.Split(',').Select(n => double.Parse(n, CultureInfo.InvariantCulture)).ToArray() : null;
             if (type.IsEnum)
                 return Enum.Parse(type, text);
-            if (numbers != null)
-                return numbers.Length == 1 ? new Thickness(numbers[0], numbers[0], numbers[0], numbers[0]) : new Thickness(numbers[0], numbers[1], numbers[2], numbers[3]);
+            if (type == typeof(Thickness))
+            {
+                double[] n = text.Split(',').Select(number => double.Parse(number, CultureInfo.InvariantCulture)).ToArray();
+                return n.Length == 1 ? new Thickness(n[0], n[0], n[0], n[0]) : new Thickness(n[0], n[1], n[2], n[3]);
+            }
             if (type == typeof(GridLength))
                 return text == "Auto" || text == "*" ? new GridLength(1, text == "*" ? GridUnitType.Star : GridUnitType.Auto) : new GridLength(double.Parse(text, CultureInfo.InvariantCulture), GridUnitType.Pixel);
             if (type == typeof(Brush))

@@ -376,7 +376,7 @@ namespace System.Windows.Controls
         public double Maximum
         {
             get { return maximum; }
-            set { maximum = Math.Max(value, minimum); Value = this.value; }
+            set { maximum = value; Value = this.value; }
         }
 
         // Kept between Minimum and Maximum; ValueChanged is raised when it changes.
@@ -386,7 +386,7 @@ namespace System.Windows.Controls
             set
             {
                 double old = this.value;
-                this.value = Math.Max(minimum, Math.Min(Math.Max(maximum, minimum), value));
+                this.value = Math.Max(minimum, Math.Min(maximum, value));
                 if (this.value != old && ValueChanged != null)
                     ValueChanged(this, new RoutedPropertyChangedEventArgs<double>());
             }
