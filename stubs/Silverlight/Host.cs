@@ -93,8 +93,9 @@ namespace System.Windows
             ScaleTransform scale = element.RenderTransform as ScaleTransform;
             if (scale != null)
                 line.Append(" scale " + Number(scale.ScaleX));
-            if (element.ScreenText() != null)
-                line.Append(" \"" + element.ScreenText() + "\"");
+            string text = element.ScreenText();
+            if (text != null)
+                line.Append(" \"" + text + "\"");
             Console.WriteLine(line);
             Panel panel = element as Panel;
             ContentControl content = element as ContentControl;
