@@ -63,12 +63,13 @@ namespace System.Windows
             string arg = words.Length > 2 ? words[2] : null;
             Button button = target as Button;
             ComboBox combo = target as ComboBox;
+            object item = combo != null ? combo.Items.FirstOrDefault(i => i.ToString() == arg) : null;
             Slider slider = target as Slider;
             double value;
             if (words[0] == "click" && button != null)
                 button.RaiseClick();
-            else if (words[0] == "select" && combo != null && combo.Items.Any(item => item.ToString() == arg))
-                combo.SelectedItem = combo.Items.First(item => item.ToString() == arg);
+            else if (words[0] == "select" && item != null)
+                combo.SelectedItem = item;
             else if (words[0] == "slide" && slider != null && double.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
                 slider.Value = value;
             else
