@@ -198,6 +198,10 @@ namespace SilverlightBarcodeAveryBadgesCS
 
         void SetPage(int step)
         {
+            // With no pages loaded nothing is selected, so the buttons stay put.
+            if (cboPages.SelectedItem == null)
+                return;
+
             int pageIndex = (int)cboPages.SelectedItem;
 
             // Stays put at either end instead of wrapping; a changed selection reloads the preview
@@ -241,7 +245,7 @@ namespace SilverlightBarcodeAveryBadgesCS
                   break;
                 }
             }
-            else
+            else if (cboPages.SelectedItem != null)
             {
                 //print only current page
                 //generate badges for printing

@@ -16,12 +16,12 @@ public class AppTests
 {
     // Starts the app as the host does, on a site whose data file holds the given number of
     // attendees (none when negative), typing the input; returns what the host printed.
-    static string Run(int attendees, string input, TextWriter errors)
+    static string Run(int attendees, string input, TextWriter errors, string extra = "")
     {
         string site = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
         Directory.CreateDirectory(Path.Combine(site, "data"));
         if (attendees >= 0)
-            File.WriteAllText(Path.Combine(site, "data", "attendees.xml"), "<Attendees>" + string.Concat(Enumerable.Range(1, attendees).Select(i => "<Attendee Name=\"Name " + i + "\" ID=\"" + (1000 + i) + "\"/>")) + "</Attendees>");
+            File.WriteAllText(Path.Combine(site, "data", "attendees.xml"), "<Attendees>" + extra + string.Concat(Enumerable.Range(1, attendees).Select(i => "<Attendee Name=\"Name " + i + "\" ID=\"" + (1000 + i) + "\"/>")) + "</Attendees>");
         StringWriter output = new StringWriter();
         Console.SetIn(new StringReader(input));
         Console.SetOut(output);
@@ -79,6 +79,9 @@ public class AppTests
         string screens = Run(20, "click btnPrev\nclick btnNext\nclick btnNext\nclick btnNext\nselect cboPages 2\n", TextWriter.Null);
         Assert.Equal(new string[] { "[1] 2 3", "[1] 2 3", "1 [2] 3", "1 2 [3]", "1 2 [3]", "1 [2] 3" }, Matches(screens, "#cboPages 60 x NaN \"(.*)\""));
         Assert.Equal("Name 17", Matches(screens, "#txtName \"(.*)\"")[8 + 8 + 8 + 4]);
+        StringWriter errors = new StringWriter();
+        Run(-1, "click btnPrev\nclick btnNext\n", errors);
+        Assert.Empty(errors.ToString());
     }
 
     [Fact]
@@ -96,6 +99,9 @@ public class AppTests
         string output = Run(10, "select cboPages 2\nclick btnPrint\n", TextWriter.Null);
         Assert.Equal(new string[] { "1: 749.952 x 998.976" }, Matches(output, "Printed BarcodeBadges page (.*)"));
         Assert.Equal(new string[] { "Name 9", "Name 10" }, Matches(Printed(output), "#txtName \"(.*)\""));
+        StringWriter errors = new StringWriter();
+        Run(-1, "click btnPrint\n", errors);
+        Assert.Empty(errors.ToString());
     }
 
     [Fact]
@@ -110,7 +116,7 @@ public class AppTests
     public void UnhandledErrorIsReportedToTheBrowserAndTheAppGoesOn()
     {
         StringWriter errors = new StringWriter();
-        string screens = Run(-1, "click btnNext\nslide sldZoom 50\n", errors);
+        string screens = Run(1, "slide sldZoom 50\n", errors, "<Attendee Name=\"No ID\"/>");
         Assert.StartsWith("throw new Error(\"Unhandled Error in Silverlight Application Object reference", errors.ToString());
         Assert.Contains("Zoom: 50%", screens);
     }
