@@ -63,8 +63,7 @@ namespace SilverlightBarcodeAveryBadgesCS
             if (e.Error != null)
                 return; 
 
-            Stream result = e.Result;
-            using (result)
+            using (Stream result = e.Result)
             {
 
                 //read the xml file
@@ -115,13 +114,10 @@ namespace SilverlightBarcodeAveryBadgesCS
                 // The canvas is sized to the scaled sheet because a RenderTransform does not
                 // change layout size; without this the ScrollViewer would scroll the unscaled
                 // size.
-                double CanvasWidth = averyBadgesPage.Width * scale;
-                double CanvasHeight = averyBadgesPage.Height * scale;
+                backgroundCanvas.Width = averyBadgesPage.Width * scale;
+                backgroundCanvas.Height = averyBadgesPage.Height * scale;
 
-                backgroundCanvas.Width = CanvasWidth;
-                backgroundCanvas.Height = CanvasHeight;
-
-                System.Windows.Media.ScaleTransform st = new ScaleTransform();
+                ScaleTransform st = new ScaleTransform();
                 st.ScaleX = scale;
                 st.ScaleY = scale;
                 averyBadgesPage.RenderTransform = st;
@@ -230,9 +226,6 @@ namespace SilverlightBarcodeAveryBadgesCS
                 // single page and advances the index.
                 while (currentPrintPageIndex <= count)
                 {
-                  
-                    pageToPrint = new AveryBadges5395();
-
                     //generate badges for printing
                     pageToPrint.GenerateBadges(GetBadgesPage(currentPrintPageIndex), true);
 
