@@ -34,7 +34,7 @@ namespace SilverlightBarcodeAveryBadgesCS
         private const double HORIZONTAL_GAP = 36;    //.375 in according to Avery Templace 5395
         private const double VERTICAL_GAP = 18;    //.1875 in according to Avery Templace 5395
 
-        private const int BADGES_PER_SHEET = 8;
+        public const int BADGES_PER_SHEET = 8;
         #endregion
 
 

@@ -74,10 +74,10 @@ namespace SilverlightBarcodeAveryBadgesCS
 
 
                 //calculate how many Badge pages we need to print
-                int pagesCount = badges.Count / 8;
+                int pagesCount = badges.Count / AveryBadges5395.BADGES_PER_SHEET;
                 // Round up so a partial last sheet gets its own page, e.g. 19 badges give 2 full
                 // pages plus 1 page of 3.
-                if ((badges.Count % 8) != 0)
+                if ((badges.Count % AveryBadges5395.BADGES_PER_SHEET) != 0)
                     pagesCount++;
 
                 // An empty file adds no pages and leaves nothing selected.
@@ -173,7 +173,7 @@ namespace SilverlightBarcodeAveryBadgesCS
             int i;
             // Page n covers indexes 8(n-1) to 8(n-1)+7, e.g. page 3 is badges 16 to 23; indexes
             // past the end are skipped, so the last page may hold fewer than 8.
-            for (i = 8 * (pageIndex - 1); i < ((8 * (pageIndex - 1)) + 8); i++)
+            for (i = AveryBadges5395.BADGES_PER_SHEET * (pageIndex - 1); i < ((AveryBadges5395.BADGES_PER_SHEET * (pageIndex - 1)) + AveryBadges5395.BADGES_PER_SHEET); i++)
             {
                 if (i < badges.Count)
                     pageBadges.Add(badges[i]);
