@@ -31,8 +31,8 @@ namespace SilverlightBarcodeAveryBadgesCS
         private const double TOP_MARGIN = 57.024;      //( (11 in - (2.3125 in X 4 badges) - .1875 in (gaps))/2 )
         private const double BOTTOM_MARGIN = 57.024;
 
-        private const double HORIZONTAL_GAP = 36;    //.375 in according to Avery Templace 5395
-        private const double VERTICAL_GAP = 18;    //.1875 in according to Avery Templace 5395
+        private const double HORIZONTAL_GAP = 36;    //.375 in according to Avery Template 5395
+        private const double VERTICAL_GAP = 18;    //.1875 in according to Avery Template 5395
 
         public const int BADGES_PER_SHEET = 8;
         #endregion
