@@ -15,7 +15,8 @@ using Xunit;
 public class AppTests
 {
     // Starts the app as the host does, on a site whose data file holds the given number of
-    // attendees (none when negative), typing the input; returns what the host printed.
+    // attendees (none when negative) after the extra markup, typing the input; returns what the
+    // host printed.
     static string Run(int attendees, string input, TextWriter errors, string extra = "")
     {
         string site = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
